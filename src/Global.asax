@@ -1,0 +1,1 @@
+<%@ Application Inherits="SupportToolWrapperService.Global" Language="C#" %>

@@ -1,0 +1,5 @@
+CREATE TABLE IF NOT EXISTS store (
+    storeid serial PRIMARY KEY,
+    storename text NOT NULL,
+    enterprisename text NOT NULL
+);
