@@ -1,6 +1,6 @@
 #!/bin/bash
 # ./run.sh test   installs what a new machine lacks, starts the database, builds and runs the tests
-# ./run.sh start  starts the database, fastcgi-mono-server4 and nginx on http://127.0.0.1:8080/
+# ./run.sh start  starts the database, the gateway's stand-in, fastcgi-mono-server4 and nginx on http://127.0.0.1:8080/
 set -e
 cd "$(dirname "$0")"
 
@@ -25,7 +25,8 @@ test)
     ;;
 start)
     database
-    dotnet build src
+    dotnet build stubs
+    nohup mono stubs/bin/GatewayStub.exe > gateway.log 2>&1 &
     nohup fastcgi-mono-server4 /applications=/:"$PWD/src/" /socket=tcp:127.0.0.1:9000 > fastcgi.log 2>&1 &
     nginx -p "$PWD/" -c nginx.conf
     ;;

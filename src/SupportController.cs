@@ -749,7 +749,52 @@ namespace SupportToolWrapperService.Controllers
         [Route("api/support-tool/InsertPhoneDetails")]
         public async Task<HttpResponseMessage> InsertPhoneDetails(dynamic obj)
         {
-            return null;
+            try
+            {
+                ResponseMessage response = new ResponseMessage();
+                if (obj != null)
+                {
+                    string gatewayInsertPhoneDetailsUrl = gatewayApiUrl + "api/support-tool/InsertPhoneDetails";
+                    String ApiResponse = apiWrapperHelper.POST(gatewayInsertPhoneDetailsUrl, JsonConvert.SerializeObject(obj));
+
+                    if (ApiResponse != null)
+                    {
+                        response.IsSuccess = true;
+                        response.Message = "Success";
+                        response.Error = null;
+                        response.Data = ApiResponse;
+
+                        return Request.CreateResponse(HttpStatusCode.OK, response);
+                    }
+                    else
+                    {
+                        response.IsSuccess = false;
+                        response.Message = "false";
+                        response.Data = ApiResponse;
+                        response.Error = null;
+                        return Request.CreateResponse(HttpStatusCode.OK, response);
+                    }
+                }
+                else
+                {
+                    response.IsSuccess = false;
+                    response.Message = "Request Parameters not available";
+                    response.Data = null;
+                    response.Error = "Request Parameters not available";
+                    return Request.CreateResponse(HttpStatusCode.OK, response);
+                }
+
+            }
+            catch (Exception ex)
+            {
+                ResponseMessage response = new ResponseMessage();
+                response.IsSuccess = false;
+                response.Message = ex.Message.ToString();
+                response.Data = null;
+                response.Error = ex.StackTrace.ToString();
+
+                return Request.CreateResponse(HttpStatusCode.OK, response);
+            }
         }
         #endregion
 
@@ -758,7 +803,43 @@ namespace SupportToolWrapperService.Controllers
         [Route("api/support-tool/GetStorageCapacity")]
         public async Task<HttpResponseMessage> GetStorageCapacity()
         {
-            return null;
+            try
+            {
+                ResponseMessage response = new ResponseMessage();
+                string gatewayGetStorageCapacityUrl = gatewayApiUrl + "api/support-tool/GetStorageCapacity";
+
+                String ApiGetStorageCapacityResp = apiWrapperHelper.GET(gatewayGetStorageCapacityUrl);
+
+                if (ApiGetStorageCapacityResp != null)
+                {
+                    response.IsSuccess = true;
+                    response.Message = "Success data found ";
+                    response.Error = null;
+                    response.Data = ApiGetStorageCapacityResp;
+
+                    return Request.CreateResponse(HttpStatusCode.OK, response);
+                }
+                else
+                {
+                    response.IsSuccess = false;
+                    response.Message = "Warning : No data found ";
+                    response.Error = null;
+                    response.Data = null;
+
+                    return Request.CreateResponse(HttpStatusCode.OK, response);
+                }
+
+            }
+            catch (Exception ex)
+            {
+                ResponseMessage response = new ResponseMessage();
+                response.IsSuccess = false;
+                response.Message = ex.Message.ToString();
+                response.Data = null;
+                response.Error = ex.StackTrace.ToString();
+
+                return Request.CreateResponse(HttpStatusCode.OK, response);
+            }
         }
         #endregion
 
@@ -861,7 +942,43 @@ namespace SupportToolWrapperService.Controllers
         [Route("api/support-tool/GetDeviceCategory")]
         public async Task<HttpResponseMessage> GetDeviceCategory()
         {
-            return null;
+            try
+            {
+                ResponseMessage response = new ResponseMessage();
+                string gatewayGetDeviceCategoryUrl = gatewayApiUrl + "api/support-tool/GetDeviceCategory";
+
+                String ApiGetDeviceCategoryResp = apiWrapperHelper.GET(gatewayGetDeviceCategoryUrl);
+
+                if (ApiGetDeviceCategoryResp != null)
+                {
+                    response.IsSuccess = true;
+                    response.Message = "Success data found ";
+                    response.Error = null;
+                    response.Data = ApiGetDeviceCategoryResp;
+
+                    return Request.CreateResponse(HttpStatusCode.OK, response);
+                }
+                else
+                {
+                    response.IsSuccess = false;
+                    response.Message = "Warning : No data found ";
+                    response.Error = null;
+                    response.Data = null;
+
+                    return Request.CreateResponse(HttpStatusCode.OK, response);
+                }
+
+            }
+            catch (Exception ex)
+            {
+                ResponseMessage response = new ResponseMessage();
+                response.IsSuccess = false;
+                response.Message = ex.Message.ToString();
+                response.Data = null;
+                response.Error = ex.StackTrace.ToString();
+
+                return Request.CreateResponse(HttpStatusCode.OK, response);
+            }
         }
         #endregion
         #endregion
