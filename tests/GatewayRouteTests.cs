@@ -33,11 +33,13 @@ namespace SupportToolWrapperService.Tests
             Data(Api.Post("api/support-tool/InsertPhoneDetails", new JObject { ["Brand"] = brand, ["ModelName"] = modelName, ["StorageCapacity"] = storageCapacity, ["DeviceCategory"] = deviceCategory }.ToString()));
         }
 
-        [Fact]
-        public void UploadPriceAnswersHowManyRowsTheGatewayKeeps()
+        [Theory]
+        [InlineData("api/Pricing/uploadPrice", "{\"ModelName\":\"U1\",\"Price\":1}", "{\"ModelName\":\"U2\",\"Price\":2},{\"ModelName\":\"U3\",\"Price\":3}")]
+        [InlineData("api/uploadDeviceLocation", "{\"DeviceID\":1,\"Location\":\"Shelf 1\"}", "{\"DeviceID\":2,\"Location\":\"Shelf 2\"},{\"DeviceID\":3,\"Location\":\"Shelf 3\"}")]
+        public void UploadsAnswerHowManyRowsTheGatewayKeeps(string route, string oneRow, string twoRows)
         {
-            int before = (int)Data(Api.Post("api/Pricing/uploadPrice", "[{\"ModelName\":\"U1\",\"Price\":1}]"));
-            int after = (int)Data(Api.Post("api/Pricing/uploadPrice", "[{\"ModelName\":\"U2\",\"Price\":2},{\"ModelName\":\"U3\",\"Price\":3}]"));
+            int before = (int)Data(Api.Post(route, "[" + oneRow + "]"));
+            int after = (int)Data(Api.Post(route, "[" + twoRows + "]"));
             Assert.Equal(before + 2, after);
         }
 
@@ -47,14 +49,6 @@ namespace SupportToolWrapperService.Tests
             Api.Post("api/Pricing/uploadPrice", "[{\"ModelName\":\"P-A\",\"Price\":100},{\"ModelName\":\"P-B\",\"Price\":200}]");
             var rows = Data(Api.Post("api/Pricing/getmodeldetailsforprice", "{\"ModelName\":\"P-A\"}"));
             Assert.Equal(100, (int)rows.Single()["Price"]);
-        }
-
-        [Fact]
-        public void UploadDeviceLocationAnswersHowManyRowsTheGatewayKeeps()
-        {
-            int before = (int)Data(Api.Post("api/uploadDeviceLocation", "[{\"DeviceID\":1,\"Location\":\"Shelf 1\"}]"));
-            int after = (int)Data(Api.Post("api/uploadDeviceLocation", "[{\"DeviceID\":2,\"Location\":\"Shelf 2\"},{\"DeviceID\":3,\"Location\":\"Shelf 3\"}]"));
-            Assert.Equal(before + 2, after);
         }
 
         [Fact]
