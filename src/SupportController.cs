@@ -409,7 +409,7 @@ namespace SupportToolWrapperService.Controllers
                 var APIFetchResponse = apiWrapperHelper.GET(gatewayGetPartnerUrl);
                 ResponseMessage ApiResp = JsonConvert.DeserializeObject<ResponseMessage>(APIFetchResponse);
 
-                if (ApiResp != null)
+                if (ApiResp != null && ApiResp.IsSuccess == true)
                 {
                     response.IsSuccess = true;
                     response.Message = "Success data found ";
@@ -503,7 +503,7 @@ namespace SupportToolWrapperService.Controllers
                 var APIFetchResponse = apiWrapperHelper.GET(gatewayGetStoreUrl);
                 ResponseMessage ApiResp = JsonConvert.DeserializeObject<ResponseMessage>(APIFetchResponse);
 
-                if (ApiResp != null)
+                if (ApiResp != null && ApiResp.IsSuccess == true)
                 {
                     response.IsSuccess = true;
                     response.Message = "Success data found ";
@@ -656,7 +656,7 @@ namespace SupportToolWrapperService.Controllers
                 var APIUpdateResp = apiWrapperHelper.POST(gatewayUpdateCellDeTestGroupsUrl, body);
                 ResponseMessage repResp = JsonConvert.DeserializeObject<ResponseMessage>(APIUpdateResp);
                 bool success = false;
-                if (repResp != null)
+                if (repResp != null && repResp.IsSuccess)
                 {
                     if (repResp.IsSuccess)
                     {
@@ -907,8 +907,8 @@ namespace SupportToolWrapperService.Controllers
                 String body = JsonConvert.SerializeObject(obj);
                 var APIUpdateResp = apiWrapperHelper.POST(gatewayUpdateWarehouseTestGroupsUrl, body);
                 ResponseMessage repResp = JsonConvert.DeserializeObject<ResponseMessage>(APIUpdateResp);
-                bool success = false;
-                if (repResp != null)
+                bool success = repResp != null && repResp.IsSuccess;
+                if (success)
                 {
                     response.IsSuccess = true;
                     response.Message = "Success";

@@ -123,10 +123,14 @@ namespace GatewayStub
             return string.IsNullOrEmpty(wanted) || wanted == value;
         }
 
-        // Each partner's posted rows replace the ones kept for it.
-        static ResponseMessage Keep(Dictionary<string, JArray> groups, string body)
+        // Each partner's posted rows replace the ones kept for it; a partner that isn't in
+        // gateway-data.json fails the whole update.
+        ResponseMessage Keep(Dictionary<string, JArray> groups, string body)
         {
-            foreach (var partner in JObject.Parse(body)["ManageList"].GroupBy(row => (string)row["EnterprisePartnerID"]))
+            var partners = JObject.Parse(body)["ManageList"].GroupBy(row => (string)row["EnterprisePartnerID"]).ToList();
+            if (partners.Any(partner => !data["Partners"].Any(known => (string)known["EnterprisePartnerID"] == partner.Key)))
+                return new ResponseMessage { IsSuccess = false, Message = "Unknown partner" };
+            foreach (var partner in partners)
                 groups[partner.Key] = new JArray(partner);
             return new ResponseMessage { IsSuccess = true, Message = "Tests updated" };
         }

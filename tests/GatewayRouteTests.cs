@@ -119,18 +119,20 @@ namespace SupportToolWrapperService.Tests
         [Fact]
         public void UpdateCellDeGroupsThenCellDeTestGroupAnswersThePartnersRows()
         {
-            var update = Api.Post("api/updateCellDeGroups", "{\"ManageList\":[{\"EnterprisePartnerID\":11,\"TestName\":\"Battery\"},{\"EnterprisePartnerID\":11,\"TestName\":\"Camera\"}]}");
+            var update = Api.Post("api/updateCellDeGroups", "{\"ManageList\":[{\"EnterprisePartnerID\":1,\"TestName\":\"Battery\"},{\"EnterprisePartnerID\":1,\"TestName\":\"Camera\"}]}");
             Assert.True((bool)update["Data"]);
-            var groups = Api.Post("api/support-tool/cellde-testgroup", "{\"EnterprisePartnerID\":11}")["Data"];
+            Assert.False((bool)Api.Post("api/updateCellDeGroups", "{\"ManageList\":[{\"EnterprisePartnerID\":99,\"TestName\":\"Battery\"}]}")["IsSuccess"]);
+            var groups = Api.Post("api/support-tool/cellde-testgroup", "{\"EnterprisePartnerID\":1}")["Data"];
             Assert.Equal(new[] { "Battery", "Camera" }, groups["TestGroups"].Select(g => (string)g["TestName"]));
         }
 
         [Fact]
         public void UpdateWarehouseGroupsThenWarehouseTestGroupAnswersOnlyThatKind()
         {
-            Api.Post("api/updateCellDeGroups", "{\"ManageList\":[{\"EnterprisePartnerID\":12,\"TestName\":\"Screen\"}]}");
-            Assert.True((bool)Api.Post("api/updateWarehouseGroups", "{\"ManageList\":[{\"EnterprisePartnerID\":12,\"TestName\":\"Packing\"}]}")["IsSuccess"]);
-            var groups = Api.Post("api/support-tool/warehouse-testgroup", "{\"EnterprisePartnerID\":12}")["Data"];
+            Api.Post("api/updateCellDeGroups", "{\"ManageList\":[{\"EnterprisePartnerID\":2,\"TestName\":\"Screen\"}]}");
+            Assert.True((bool)Api.Post("api/updateWarehouseGroups", "{\"ManageList\":[{\"EnterprisePartnerID\":2,\"TestName\":\"Packing\"}]}")["Data"]);
+            Assert.False((bool)Api.Post("api/updateWarehouseGroups", "{\"ManageList\":[{\"EnterprisePartnerID\":99,\"TestName\":\"Packing\"}]}")["IsSuccess"]);
+            var groups = Api.Post("api/support-tool/warehouse-testgroup", "{\"EnterprisePartnerID\":2}")["Data"];
             Assert.Equal("Packing", (string)groups["TestGroups"].Single()["TestName"]);
         }
 
