@@ -658,13 +658,10 @@ namespace SupportToolWrapperService.Controllers
                 bool success = false;
                 if (repResp != null && repResp.IsSuccess)
                 {
-                    if (repResp.IsSuccess)
-                    {
-                        gatewayUpdateCellDeTestGroupsUrl = gatewayApiUrl + "gateway/DeletePartnerDB";
-                        body = JsonConvert.SerializeObject(obj);
-                        APIUpdateResp = apiWrapperHelper.POSTWithHeader(gatewayUpdateCellDeTestGroupsUrl, EntPartId);
-                        success = JsonConvert.DeserializeObject<bool>(APIUpdateResp);
-                    }
+                    gatewayUpdateCellDeTestGroupsUrl = gatewayApiUrl + "gateway/DeletePartnerDB";
+                    body = JsonConvert.SerializeObject(obj);
+                    APIUpdateResp = apiWrapperHelper.POSTWithHeader(gatewayUpdateCellDeTestGroupsUrl, EntPartId);
+                    success = JsonConvert.DeserializeObject<bool>(APIUpdateResp);
                     response.IsSuccess = true;
                     response.Message = "Success";
                     response.Error = null;
