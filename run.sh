@@ -5,7 +5,12 @@ set -e
 cd "$(dirname "$0")"
 
 database() {
-    pg_ctlcluster 15 main status >/dev/null || pg_ctlcluster 15 main start
+    # a server that the machine started at boot may still be starting, or gone
+    for try in $(seq 60); do
+        pg_isready -q && break
+        pg_ctlcluster 15 main status >/dev/null || pg_ctlcluster 15 main start
+        sleep 1
+    done
     runuser -u postgres -- psql -tAc "SELECT 1 FROM pg_roles WHERE rolname = 'supporttool'" | grep -q 1 ||
         runuser -u postgres -- psql -qc "CREATE ROLE supporttool LOGIN PASSWORD 'supporttool'"
     runuser -u postgres -- psql -tAc "SELECT 1 FROM pg_database WHERE datname = 'supporttool'" | grep -q 1 ||
