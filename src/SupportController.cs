@@ -74,9 +74,9 @@ namespace SupportToolWrapperService.Controllers
             {
                 ResponseMessage response = new ResponseMessage();
  
-                string gatewayGetBadgeUrl = gatewayApiUrl + "api/Pricing/uploadPrice";
+                string gatewayUploadPriceUrl = gatewayApiUrl + "api/Pricing/uploadPrice";
                 
-                String ApiResponse = apiWrapperHelper.POST(gatewayGetBadgeUrl, JsonConvert.SerializeObject(obj));
+                String ApiResponse = apiWrapperHelper.POST(gatewayUploadPriceUrl, JsonConvert.SerializeObject(obj));
 
                 if (ApiResponse !=null)
                 {
@@ -120,9 +120,9 @@ namespace SupportToolWrapperService.Controllers
                 ResponseMessage response = new ResponseMessage();
                 _Location_BL = new LocationBL();
 
-                string gatewayGetBadgeUrl = gatewayApiUrl + "api/uploadDeviceLocation";
+                string gatewayUploadDeviceLocationUrl = gatewayApiUrl + "api/uploadDeviceLocation";
                 
-                String ApiResponse = apiWrapperHelper.POST(gatewayGetBadgeUrl, JsonConvert.SerializeObject(obj));
+                String ApiResponse = apiWrapperHelper.POST(gatewayUploadDeviceLocationUrl, JsonConvert.SerializeObject(obj));
 
                 if (ApiResponse !=null)
                 {
