@@ -648,8 +648,8 @@ namespace SupportToolWrapperService.Controllers
             {
                 ResponseMessage response = new ResponseMessage();
                 DataSet dsResult = new DataSet();
-                var q=obj.ManageList.Rows[0];
-                 String EntPartId =q["EnterprisePartnerID"].ToString();
+                var firstRow = obj.ManageList.Rows[0];
+                String EntPartId = firstRow["EnterprisePartnerID"].ToString();
                 
                 string gatewayUpdateCellDeTestGroupsUrl = gatewayApiUrl + "api/updateCellDeGroups";
                 String body = JsonConvert.SerializeObject(obj);
@@ -899,7 +899,7 @@ namespace SupportToolWrapperService.Controllers
                 ResponseMessage response = new ResponseMessage();
                 DataSet dsResult = new DataSet();
 
-                var q = obj.ManageList.Rows[0];
+                var firstRow = obj.ManageList.Rows[0];
                 string gatewayUpdateWarehouseTestGroupsUrl = gatewayApiUrl + "api/updateWarehouseGroups";
                 String body = JsonConvert.SerializeObject(obj);
                 var APIUpdateResp = apiWrapperHelper.POST(gatewayUpdateWarehouseTestGroupsUrl, body);
