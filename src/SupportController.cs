@@ -166,8 +166,7 @@ namespace SupportToolWrapperService.Controllers
             {
                 ResponseMessage response = new ResponseMessage();
                 SupportToolDataAccessLayer.Enterprise enterprise = new SupportToolDataAccessLayer.Enterprise();
-                List<EnterpriseModel> objStore = new List<EnterpriseModel>();
-                objStore = enterprise.GetStoreDetails();
+                List<EnterpriseModel> objStore = enterprise.GetStoreDetails();
 
                 if (objStore != null)
                 {
@@ -403,7 +402,6 @@ namespace SupportToolWrapperService.Controllers
             try
             {
                 ResponseMessage response = new ResponseMessage();
-                DataSet dsResult = new DataSet();
                 string gatewayGetPartnerUrl = gatewayApiUrl + "api/support-tool/get-partner";
 
                 var APIFetchResponse = apiWrapperHelper.GET(gatewayGetPartnerUrl);
@@ -450,7 +448,6 @@ namespace SupportToolWrapperService.Controllers
             try
             {
                 ResponseMessage response = new ResponseMessage();
-                DataSet dsResult = new DataSet();
                 string gatewayGetUserUrl = gatewayApiUrl + "api/support-tool/get-user";
 
                 var APIFetchResponse = apiWrapperHelper.GET(gatewayGetUserUrl);
@@ -497,7 +494,6 @@ namespace SupportToolWrapperService.Controllers
             try
             {
                 ResponseMessage response = new ResponseMessage();
-                DataSet dsResult = new DataSet();
                 string gatewayGetStoreUrl = gatewayApiUrl + "api/support-tool/get-store";
 
                 var APIFetchResponse = apiWrapperHelper.GET(gatewayGetStoreUrl);
@@ -598,7 +594,6 @@ namespace SupportToolWrapperService.Controllers
             try
             {
                 ResponseMessage response = new ResponseMessage();
-                DataSet dsResult = new DataSet();
                 string gatewayCellDeTestGroupUrl = gatewayApiUrl + "api/support-tool/cellde-testgroup";
                 String body = JsonConvert.SerializeObject(obj);
 
@@ -647,7 +642,6 @@ namespace SupportToolWrapperService.Controllers
             try
             {
                 ResponseMessage response = new ResponseMessage();
-                DataSet dsResult = new DataSet();
                 var firstRow = obj.ManageList.Rows[0];
                 String EntPartId = firstRow["EnterprisePartnerID"].ToString();
                 
@@ -659,7 +653,6 @@ namespace SupportToolWrapperService.Controllers
                 if (repResp != null && repResp.IsSuccess)
                 {
                     gatewayUpdateCellDeTestGroupsUrl = gatewayApiUrl + "gateway/DeletePartnerDB";
-                    body = JsonConvert.SerializeObject(obj);
                     APIUpdateResp = apiWrapperHelper.POSTWithHeader(gatewayUpdateCellDeTestGroupsUrl, EntPartId);
                     success = JsonConvert.DeserializeObject<bool>(APIUpdateResp);
                     response.IsSuccess = true;
@@ -701,7 +694,6 @@ namespace SupportToolWrapperService.Controllers
             {
                 FileLogger.logDebug("API Controller : SupportController, Method: PhoneModelList", "Debug", "");
                 ResponseMessage response = new ResponseMessage();
-                DataSet dsResult = new DataSet();
                 string gatewayPhoneModelListUrl = gatewayApiUrl + "api/support-tool/phone-model-list";
 
                 String body = JsonConvert.SerializeObject(obj);
@@ -848,7 +840,6 @@ namespace SupportToolWrapperService.Controllers
             try
             {
                 ResponseMessage response = new ResponseMessage();
-                DataSet dsResult = new DataSet();
                 string gatewayWarehouseTestGroupUrl = gatewayApiUrl + "api/support-tool/warehouse-testgroup";
                 String body = JsonConvert.SerializeObject(obj);
 
@@ -897,7 +888,6 @@ namespace SupportToolWrapperService.Controllers
             try
             {
                 ResponseMessage response = new ResponseMessage();
-                DataSet dsResult = new DataSet();
 
                 var firstRow = obj.ManageList.Rows[0];
                 string gatewayUpdateWarehouseTestGroupsUrl = gatewayApiUrl + "api/updateWarehouseGroups";
